@@ -1,0 +1,185 @@
+using UnityEngine;
+
+/// <summary>
+/// Sets friction curve values for four wheel colliders from inspector settings and the body's
+/// sideways speed. All four colliders must be assigned before Start.
+/// </summary>
+public class WheelFriction1 : MonoBehaviour {
+	
+	[SerializeField]
+	private WheelCollider frontLeftWheel;
+	
+	[SerializeField]
+	private WheelCollider frontRightWheel;
+	
+	[SerializeField]
+	private WheelCollider backLeftWheel;
+	
+	[SerializeField]
+	private WheelCollider backRightWheel;
+	
+	/// <summary>
+	/// WheelFrictionCurve is a struct, so these fields hold copies read in Start. Changing them
+	/// reaches a collider only when a copy is assigned back to it.
+	/// </summary>
+	private WheelFrictionCurve frontLeftWheelFrictionCurve;
+	private WheelFrictionCurve frontRightWheelFrictionCurv;
+	private WheelFrictionCurve backLeftWheelFrictionCurv;
+	private WheelFrictionCurve backRightWheelFrictionCurv;
+	
+	private Rigidbody rigidbody;
+	
+	[SerializeField]
+	private float forwardExtremumSlip = 10.0f;
+	[SerializeField]
+    private float forwardExtremumValue = 100.0f;
+	[SerializeField]
+    private float forwardAsymptoteSlip = 100.0f;
+	[SerializeField]
+    private float forwardAsymptoteValue = 1.0f;
+	[SerializeField]
+    private float forwardStiffness = 1.0f;
+	[SerializeField]
+    private float sidewaysExtremumSlip = 6.0f;
+	[SerializeField]
+    private float sidewaysExtremumValue = 100.0f;
+	[SerializeField]
+    private float sidewaysAsymptoteSlip = 30.0f;
+	[SerializeField]
+    private float sidewaysAsymptoteValue = 1.0f;
+	[SerializeField]
+    private float sidewaysStiffness = 2.0f;
+	
+	
+	
+	void Start(){
+			// Only forwardFriction is read, so every copy starts from its wheel's forward curve.
+			frontLeftWheelFrictionCurve = frontLeftWheel.forwardFriction;
+			frontRightWheelFrictionCurv = frontRightWheel.forwardFriction;
+			backLeftWheelFrictionCurv = backLeftWheel.forwardFriction;
+			backRightWheelFrictionCurv = backRightWheel.forwardFriction;
+			
+			// Needs a Rigidbody on this same object, because Update reads its velocity every
+			// frame.
+			rigidbody = GetComponent<Rigidbody>();
+	}
+	
+	/// <summary>
+	/// Runs every frame. The sideways block writes the same five fields as the forward block, so
+	/// its values are the ones left. UpdateFriction then replaces extremumValue and asymptoteValue
+	/// again.
+	/// </summary>
+	void Update(){
+		
+			//forward friction
+			
+			frontLeftWheelFrictionCurve.extremumSlip = forwardAsymptoteSlip;
+			frontLeftWheelFrictionCurve.extremumValue = forwardExtremumValue;
+			frontLeftWheelFrictionCurve.asymptoteSlip = forwardAsymptoteSlip;
+			frontLeftWheelFrictionCurve.asymptoteValue = forwardAsymptoteValue;
+			frontLeftWheelFrictionCurve.stiffness = forwardStiffness;
+			
+			frontRightWheelFrictionCurv.extremumSlip = forwardAsymptoteSlip;
+			frontRightWheelFrictionCurv.extremumValue = forwardExtremumValue;
+			frontRightWheelFrictionCurv.asymptoteSlip = forwardAsymptoteSlip;
+			frontRightWheelFrictionCurv.asymptoteValue = forwardAsymptoteValue;
+			frontRightWheelFrictionCurv.stiffness = forwardStiffness;
+			
+			backLeftWheelFrictionCurv.extremumSlip = forwardExtremumSlip;
+			backLeftWheelFrictionCurv.extremumValue = forwardExtremumValue;
+			backLeftWheelFrictionCurv.asymptoteSlip = forwardAsymptoteSlip;
+			backLeftWheelFrictionCurv.asymptoteValue = forwardAsymptoteValue;
+			backLeftWheelFrictionCurv.stiffness = forwardStiffness;
+			
+			backRightWheelFrictionCurv.extremumSlip = forwardExtremumSlip;
+			backRightWheelFrictionCurv.extremumValue = forwardExtremumValue;
+			backRightWheelFrictionCurv.asymptoteSlip = forwardAsymptoteSlip;
+			backRightWheelFrictionCurv.asymptoteValue = forwardAsymptoteValue;
+			backRightWheelFrictionCurv.stiffness = forwardStiffness;
+			
+			
+			//Side friction
+			
+			frontLeftWheelFrictionCurve.extremumSlip = sidewaysExtremumSlip;
+			frontLeftWheelFrictionCurve.extremumValue = sidewaysExtremumValue;
+			frontLeftWheelFrictionCurve.asymptoteSlip = sidewaysAsymptoteSlip;
+			frontLeftWheelFrictionCurve.asymptoteValue = sidewaysAsymptoteValue;
+			frontLeftWheelFrictionCurve.stiffness = sidewaysStiffness;
+			
+			frontRightWheelFrictionCurv.extremumSlip = sidewaysExtremumSlip;
+			frontRightWheelFrictionCurv.extremumValue = sidewaysExtremumValue;
+			frontRightWheelFrictionCurv.asymptoteSlip = sidewaysAsymptoteSlip;
+			frontRightWheelFrictionCurv.asymptoteValue = sidewaysAsymptoteValue;
+			frontRightWheelFrictionCurv.stiffness = sidewaysStiffness;
+			
+			backLeftWheelFrictionCurv.extremumSlip = sidewaysExtremumSlip;
+			backLeftWheelFrictionCurv.extremumValue = sidewaysExtremumValue;
+			backLeftWheelFrictionCurv.asymptoteSlip = sidewaysAsymptoteSlip;
+			backLeftWheelFrictionCurv.asymptoteValue = sidewaysAsymptoteValue;
+			backLeftWheelFrictionCurv.stiffness = sidewaysStiffness;
+			
+			backRightWheelFrictionCurv.extremumSlip = sidewaysExtremumSlip;
+			backRightWheelFrictionCurv.extremumValue = sidewaysExtremumValue;
+			backRightWheelFrictionCurv.asymptoteSlip = sidewaysAsymptoteSlip;
+			backRightWheelFrictionCurv.asymptoteValue = sidewaysAsymptoteValue;
+			backRightWheelFrictionCurv.stiffness = sidewaysStiffness;
+			
+			//relative
+			
+			Vector3 relativeVelocity = transform.InverseTransformDirection( rigidbody.velocity );
+			
+			// Velocity is turned into this object's local space first, so x is sideways speed
+			// whatever the heading.
+			UpdateFriction( relativeVelocity );
+	}
+	
+	/// <summary>
+	/// Grip falls with the square of sideways speed.
+	/// </summary>
+	void UpdateFriction( Vector3 relativeVelocity ){
+		
+		
+		//rear friction
+		
+		float sqrSideVelocity = relativeVelocity.x * relativeVelocity.x;
+		
+		// At 5 units/s sideways the square is 25, giving extremum 100 - 25 = 75 and asymptote 70 -
+		// 12.5 = 57.5. From 10 units/s the front floor is 0 and the rear floor is 10.
+		int rearFrictionExtremumValue = 100;
+		int rearFrictionAsymptoteValue = 70;
+		
+		frontLeftWheelFrictionCurve.extremumValue =  Mathf.Clamp( rearFrictionExtremumValue - sqrSideVelocity, 0, rearFrictionExtremumValue );
+		frontLeftWheelFrictionCurve.asymptoteValue =  Mathf.Clamp( rearFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 0, rearFrictionAsymptoteValue );
+
+		frontRightWheelFrictionCurv.extremumValue =  Mathf.Clamp( rearFrictionExtremumValue - sqrSideVelocity, 0, rearFrictionExtremumValue );
+		frontRightWheelFrictionCurv.asymptoteValue =  Mathf.Clamp( rearFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 0, rearFrictionAsymptoteValue );
+
+		// Rear wheels keep at least 10, while the front ones above may reach 0.
+		backLeftWheelFrictionCurv.extremumValue =  Mathf.Clamp( rearFrictionExtremumValue - sqrSideVelocity, 10, rearFrictionExtremumValue );
+		backLeftWheelFrictionCurv.asymptoteValue =  Mathf.Clamp( rearFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 10, rearFrictionAsymptoteValue );
+
+		backRightWheelFrictionCurv.extremumValue =  Mathf.Clamp( rearFrictionExtremumValue - sqrSideVelocity, 10, rearFrictionExtremumValue );
+		backRightWheelFrictionCurv.asymptoteValue =  Mathf.Clamp( rearFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 10, rearFrictionAsymptoteValue );
+		
+		
+		//forward friction
+		
+		float forwardFrictionExtremumValue = 100;
+		float forwardFrictionAsymptoteValue = 50;
+		
+		// These run last and replace the four values set above. At 5 units/s: extremum 100 - 25 =
+		// 75, asymptote 50 - 12.5 = 37.5. Extremum hits the floor of 10 at about 9.5 units/s,
+		// asymptote at about 8.9.
+		frontLeftWheelFrictionCurve.extremumValue =  Mathf.Clamp( forwardFrictionExtremumValue - sqrSideVelocity, 10, forwardFrictionExtremumValue );
+		frontLeftWheelFrictionCurve.asymptoteValue =  Mathf.Clamp( forwardFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 10, forwardFrictionAsymptoteValue );
+
+		frontRightWheelFrictionCurv.extremumValue =  Mathf.Clamp( forwardFrictionExtremumValue - sqrSideVelocity, 10, forwardFrictionExtremumValue );
+		frontRightWheelFrictionCurv.asymptoteValue =  Mathf.Clamp( forwardFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 10, forwardFrictionAsymptoteValue );
+
+		backLeftWheelFrictionCurv.extremumValue =  Mathf.Clamp( forwardFrictionExtremumValue - sqrSideVelocity, 10, forwardFrictionExtremumValue );
+		backLeftWheelFrictionCurv.asymptoteValue =  Mathf.Clamp( forwardFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 10, forwardFrictionAsymptoteValue );
+
+		backRightWheelFrictionCurv.extremumValue =  Mathf.Clamp( forwardFrictionExtremumValue - sqrSideVelocity, 10, forwardFrictionExtremumValue );
+		backRightWheelFrictionCurv.asymptoteValue =  Mathf.Clamp( forwardFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 10, forwardFrictionAsymptoteValue );
+	}
+}
