@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BulletBalistic : MonoBehaviour {
+
+	public static float bulletSpeed = 20f;
+}
