@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Drives the car from keyboard axes and keeps the tire meshes on the wheel colliders.
 /// </summary>
-public class PlayerCar_Script : MonoBehaviour
+public class PlayerCar_Script : UnitySampleAssets.Vehicles.Car.CarController
 {
     //Steering code
     private float steer;

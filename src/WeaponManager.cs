@@ -38,7 +38,6 @@ public class WeaponManager : MonoBehaviour
         ammoMissile--;
         Rigidbody missileObj = Instantiate(missileBullet, missileZone.transform.position, missileZone.transform.rotation) as Rigidbody;
         missileObj.GetComponent<Rigidbody>().velocity = BallisticVelocity(target, shootAngle);
-        ammoMissile--;
     }
 
     /// <summary>

@@ -131,6 +131,11 @@ public class WheelFriction1 : MonoBehaviour {
 			// Velocity is turned into this object's local space first, so x is sideways speed
 			// whatever the heading.
 			UpdateFriction( relativeVelocity );
+			
+			frontLeftWheel.forwardFriction = frontLeftWheelFrictionCurve;
+			frontRightWheel.forwardFriction = frontRightWheelFrictionCurv;
+			backLeftWheel.forwardFriction = backLeftWheelFrictionCurv;
+			backRightWheel.forwardFriction = backRightWheelFrictionCurv;
 	}
 	
 	/// <summary>

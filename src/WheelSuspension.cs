@@ -76,5 +76,9 @@ public class WheelSuspension : MonoBehaviour {
 		backRightWheelJointSpring.spring = springForceRear;
 		backRightWheelJointSpring.damper = damperForce;
 		
+		frontLeftWheel.suspensionSpring = frontLeftWheelJointSpring;
+		frontRightWheel.suspensionSpring = frontRightWheelJointSpring;
+		backLeftWheel.suspensionSpring = backLeftWheelJointSpring;
+		backRightWheel.suspensionSpring = backRightWheelJointSpring;
 	}
 }
