@@ -161,8 +161,8 @@ public static class Program {
 				g.SendMessage("OnCollisionEnter", new Collision(other));
 				Object.Destroy(other);
 				return true;
-			case "enter" when g && w.Length == 3 && g.GetComponent<Collider>() && Engine.Find(w[2]):
-				Engine.Find(w[2]).SendMessage("OnTriggerEnter", g.GetComponent<Collider>());
+			case "enter" when g && w.Length == 3 && g.GetComponent<Collider>() is Collider collider && Engine.Find(w[2]) is GameObject pickup:
+				pickup.SendMessage("OnTriggerEnter", collider);
 				return true;
 		}
 		return false;

@@ -24,11 +24,12 @@ namespace UnityEngine {
 		}
 
 		public static T Instantiate<T>(T original) where T : Object {
-			GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
+			Component part = original as Component;
+			GameObject source = part != null ? part.gameObject : (GameObject)(Object)original;
 			GameObject copy = new GameObject(source.name + "(Clone)") { tag = source.tag };
 			copy.components = source.components.Select(c => c.CloneFor(copy)).ToList();
 			copy.transform = (Transform)copy.components[source.components.IndexOf(source.transform)];
-			return original is GameObject ? (T)(Object)copy : (T)(Object)copy.components[source.components.IndexOf((Component)(Object)original)];
+			return part != null ? (T)(Object)copy.components[source.components.IndexOf(part)] : (T)(Object)copy;
 		}
 
 		public static void Destroy(Object obj){

@@ -18,6 +18,7 @@ public class JobTests {
 	static T Get<T>(string name) => Engine.Find(name).GetComponent<T>();
 	static int Count(string name) => Engine.Scene.Count(g => g.name == name);
 	static WheelCollider[] Wheels => Get<PlayerCar_Script>("Player").wheelColliders;
+	static string[] AmmoTexts => new[] { "RifleText", "MissileText", "OrbText", "BombText" }.Select(n => Get<Text>(n).text).ToArray();
 	static float Alpha(string name) => Get<Graphic>(name).canvasRenderer.GetAlpha();
 
 	[Fact]
@@ -164,7 +165,7 @@ public class JobTests {
 		Assert.Equal(1, Count("Missile(Clone)"));
 		Assert.Equal(Engine.Find("Point02").transform.position, Engine.Find("Orb(Clone)").transform.position);
 		Assert.Equal(Enumerable.Range(0, 4).Select(i => Engine.Find("BombSpawn" + i).transform.position), Engine.Scene.Where(g => g.name == "Bomb(Clone)").Select(g => g.transform.position));
-		Assert.Equal(new[] { "2", "1", "2", "2" }, new[] { "RifleText", "MissileText", "OrbText", "BombText" }.Select(n => Get<Text>(n).text));
+		Assert.Equal(new[] { "2", "1", "2", "2" }, AmmoTexts);
 	}
 
 	[Fact]
@@ -182,7 +183,7 @@ public class JobTests {
 	[Fact]
 	public void J11_ReloadsAddAmmoAndFadeTheCountBackIn(){
 		Do("press Player ReloadRifle", "press Player ReloadMissile", "press Player ReloadOrb", "press Player ReloadBoom");
-		Assert.Equal(new[] { "7", "6", "7", "4" }, new[] { "RifleText", "MissileText", "OrbText", "BombText" }.Select(n => Get<Text>(n).text));
+		Assert.Equal(new[] { "7", "6", "7", "4" }, AmmoTexts);
 		Assert.Equal(98, Get<WeaponController>("Player").reloadAmount);
 		Do("press Player ShootOrb", "press Player ShootOrb", "press Player ShootOrb", "press Player ShootOrb", "press Player ShootOrb", "press Player ShootOrb", "press Player ShootOrb", "press Player ShootOrb");
 		Assert.Equal(0, Alpha("OrbText"));
