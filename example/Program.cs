@@ -34,6 +34,7 @@ public static class Program {
 		enemy.AddComponent<Collider>();
 
 		GameObject player = new GameObject("Player");
+		player.transform.position = new Vector3(0, 0.5f, 0);
 		player.AddComponent<Rigidbody>();
 		player.AddComponent<Collider>();
 		PlayerCar_Script car = player.AddComponent<PlayerCar_Script>();

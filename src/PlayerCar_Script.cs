@@ -24,7 +24,7 @@ public class PlayerCar_Script : UnitySampleAssets.Vehicles.Car.CarController
     void Start()
     {
         rb = GetComponent<Rigidbody>();
-        rb.centerOfMass = COM.transform.position;
+        rb.centerOfMass = transform.InverseTransformPoint(COM.transform.position);
     }
 
     void Update()

@@ -25,7 +25,7 @@ public class PlayerHealthBar : MonoBehaviour {
 	float restartTimer;
 	
 	public int Health{
-		get {return maxHealth;}
+		get {return curHealth;}
 		
 	}
 
@@ -51,14 +51,16 @@ public class PlayerHealthBar : MonoBehaviour {
 		if(curHealth > maxHealth){
 			curHealth = maxHealth;		
 		}
-		// The first frame at zero or below only sets playerDead. From the next frame on,
-		// PlayerDead and LevelReset both run every frame while health stays there.
+		// The first frame at zero or below only sets playerDead. The next frame PlayerDead turns
+		// the controls off, and from then on LevelReset runs every frame while health stays there.
 		if(curHealth <= 0){
 			if(playerDead == false){
 				PlayerDying();
 			}
 			else{
-				PlayerDead();
+				if(player.enabled){
+					PlayerDead();
+				}
 			
 				LevelReset();
 			}

@@ -9,7 +9,7 @@ public class PlayerHealthBase : MonoBehaviour {
 	public Image healthBar;
 
 	public int Health{
-		get {return health;}
+		get {return curHp;}
 		
 	}
 	

@@ -85,8 +85,8 @@ public class WeaponController : MonoBehaviour {
         }
         else if(Ammo <= 0)
         {
-             // Empty ammo hides the icon and count instantly. ReloadRifle fades the count back in
-             // over 1 second.
+             // Empty ammo hides the icon and count instantly. ReloadRifle fades both back in over
+             // 1 second.
              Shoot1.CrossFadeAlpha(0f,0,false);
              uitext.CrossFadeAlpha(0f,0,false);   
         }
@@ -170,7 +170,7 @@ public class WeaponController : MonoBehaviour {
         if(reloMontboom > 0 && AmooBoom != 10)
         {
             AmooBoom++; 
-            reloadboomTime--;                         
+            reloMontboom--;                         
             boomText.text = AmooBoom.ToString();
             boomText.CrossFadeAlpha(1f,1f,true);
         }
@@ -186,6 +186,7 @@ public class WeaponController : MonoBehaviour {
             reloadAmount--;
             uitext.text = Ammo.ToString();
             uitext.CrossFadeAlpha(1f,1f,true);
+            Shoot1.CrossFadeAlpha(1f,1f,true);
         }
     }
 
@@ -196,7 +197,7 @@ public class WeaponController : MonoBehaviour {
         if(reloMissMount > 0 && ammoMissile != 4)
         {
             ammoMissile += 4;
-            missreloadTime--;
+            reloMissMount--;
             missileText.text = ammoMissile.ToString();
             missileText.CrossFadeAlpha(1f,1f,true);
         }
@@ -208,7 +209,7 @@ public class WeaponController : MonoBehaviour {
         if(reloOrbMount > 0 && ammoOrb!= 4 )
         {
             ammoOrb += 4;
-            orbReloadTime--;
+            reloOrbMount--;
             orbText.text = ammoOrb.ToString();
             orbText.CrossFadeAlpha(1f,1f,true);
         }

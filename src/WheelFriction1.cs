@@ -26,6 +26,10 @@ public class WheelFriction1 : MonoBehaviour {
 	private WheelFrictionCurve frontRightWheelFrictionCurv;
 	private WheelFrictionCurve backLeftWheelFrictionCurv;
 	private WheelFrictionCurve backRightWheelFrictionCurv;
+	private WheelFrictionCurve frontLeftWheelSidewaysFrictionCurve;
+	private WheelFrictionCurve frontRightWheelSidewaysFrictionCurve;
+	private WheelFrictionCurve backLeftWheelSidewaysFrictionCurve;
+	private WheelFrictionCurve backRightWheelSidewaysFrictionCurve;
 	
 	private Rigidbody rigidbody;
 	
@@ -53,11 +57,15 @@ public class WheelFriction1 : MonoBehaviour {
 	
 	
 	void Start(){
-			// Only forwardFriction is read, so every copy starts from its wheel's forward curve.
+			// Each copy starts from its wheel's forward or sideways curve.
 			frontLeftWheelFrictionCurve = frontLeftWheel.forwardFriction;
 			frontRightWheelFrictionCurv = frontRightWheel.forwardFriction;
 			backLeftWheelFrictionCurv = backLeftWheel.forwardFriction;
 			backRightWheelFrictionCurv = backRightWheel.forwardFriction;
+			frontLeftWheelSidewaysFrictionCurve = frontLeftWheel.sidewaysFriction;
+			frontRightWheelSidewaysFrictionCurve = frontRightWheel.sidewaysFriction;
+			backLeftWheelSidewaysFrictionCurve = backLeftWheel.sidewaysFriction;
+			backRightWheelSidewaysFrictionCurve = backRightWheel.sidewaysFriction;
 			
 			// Needs a Rigidbody on this same object, because Update reads its velocity every
 			// frame.
@@ -65,21 +73,20 @@ public class WheelFriction1 : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Runs every frame. The sideways block writes the same five fields as the forward block, so
-	/// its values are the ones left. UpdateFriction then replaces extremumValue and asymptoteValue
-	/// again.
+	/// Runs every frame. UpdateFriction then replaces extremumValue and asymptoteValue of both
+	/// curves.
 	/// </summary>
 	void Update(){
 		
 			//forward friction
 			
-			frontLeftWheelFrictionCurve.extremumSlip = forwardAsymptoteSlip;
+			frontLeftWheelFrictionCurve.extremumSlip = forwardExtremumSlip;
 			frontLeftWheelFrictionCurve.extremumValue = forwardExtremumValue;
 			frontLeftWheelFrictionCurve.asymptoteSlip = forwardAsymptoteSlip;
 			frontLeftWheelFrictionCurve.asymptoteValue = forwardAsymptoteValue;
 			frontLeftWheelFrictionCurve.stiffness = forwardStiffness;
 			
-			frontRightWheelFrictionCurv.extremumSlip = forwardAsymptoteSlip;
+			frontRightWheelFrictionCurv.extremumSlip = forwardExtremumSlip;
 			frontRightWheelFrictionCurv.extremumValue = forwardExtremumValue;
 			frontRightWheelFrictionCurv.asymptoteSlip = forwardAsymptoteSlip;
 			frontRightWheelFrictionCurv.asymptoteValue = forwardAsymptoteValue;
@@ -100,29 +107,29 @@ public class WheelFriction1 : MonoBehaviour {
 			
 			//Side friction
 			
-			frontLeftWheelFrictionCurve.extremumSlip = sidewaysExtremumSlip;
-			frontLeftWheelFrictionCurve.extremumValue = sidewaysExtremumValue;
-			frontLeftWheelFrictionCurve.asymptoteSlip = sidewaysAsymptoteSlip;
-			frontLeftWheelFrictionCurve.asymptoteValue = sidewaysAsymptoteValue;
-			frontLeftWheelFrictionCurve.stiffness = sidewaysStiffness;
+			frontLeftWheelSidewaysFrictionCurve.extremumSlip = sidewaysExtremumSlip;
+			frontLeftWheelSidewaysFrictionCurve.extremumValue = sidewaysExtremumValue;
+			frontLeftWheelSidewaysFrictionCurve.asymptoteSlip = sidewaysAsymptoteSlip;
+			frontLeftWheelSidewaysFrictionCurve.asymptoteValue = sidewaysAsymptoteValue;
+			frontLeftWheelSidewaysFrictionCurve.stiffness = sidewaysStiffness;
 			
-			frontRightWheelFrictionCurv.extremumSlip = sidewaysExtremumSlip;
-			frontRightWheelFrictionCurv.extremumValue = sidewaysExtremumValue;
-			frontRightWheelFrictionCurv.asymptoteSlip = sidewaysAsymptoteSlip;
-			frontRightWheelFrictionCurv.asymptoteValue = sidewaysAsymptoteValue;
-			frontRightWheelFrictionCurv.stiffness = sidewaysStiffness;
+			frontRightWheelSidewaysFrictionCurve.extremumSlip = sidewaysExtremumSlip;
+			frontRightWheelSidewaysFrictionCurve.extremumValue = sidewaysExtremumValue;
+			frontRightWheelSidewaysFrictionCurve.asymptoteSlip = sidewaysAsymptoteSlip;
+			frontRightWheelSidewaysFrictionCurve.asymptoteValue = sidewaysAsymptoteValue;
+			frontRightWheelSidewaysFrictionCurve.stiffness = sidewaysStiffness;
 			
-			backLeftWheelFrictionCurv.extremumSlip = sidewaysExtremumSlip;
-			backLeftWheelFrictionCurv.extremumValue = sidewaysExtremumValue;
-			backLeftWheelFrictionCurv.asymptoteSlip = sidewaysAsymptoteSlip;
-			backLeftWheelFrictionCurv.asymptoteValue = sidewaysAsymptoteValue;
-			backLeftWheelFrictionCurv.stiffness = sidewaysStiffness;
+			backLeftWheelSidewaysFrictionCurve.extremumSlip = sidewaysExtremumSlip;
+			backLeftWheelSidewaysFrictionCurve.extremumValue = sidewaysExtremumValue;
+			backLeftWheelSidewaysFrictionCurve.asymptoteSlip = sidewaysAsymptoteSlip;
+			backLeftWheelSidewaysFrictionCurve.asymptoteValue = sidewaysAsymptoteValue;
+			backLeftWheelSidewaysFrictionCurve.stiffness = sidewaysStiffness;
 			
-			backRightWheelFrictionCurv.extremumSlip = sidewaysExtremumSlip;
-			backRightWheelFrictionCurv.extremumValue = sidewaysExtremumValue;
-			backRightWheelFrictionCurv.asymptoteSlip = sidewaysAsymptoteSlip;
-			backRightWheelFrictionCurv.asymptoteValue = sidewaysAsymptoteValue;
-			backRightWheelFrictionCurv.stiffness = sidewaysStiffness;
+			backRightWheelSidewaysFrictionCurve.extremumSlip = sidewaysExtremumSlip;
+			backRightWheelSidewaysFrictionCurve.extremumValue = sidewaysExtremumValue;
+			backRightWheelSidewaysFrictionCurve.asymptoteSlip = sidewaysAsymptoteSlip;
+			backRightWheelSidewaysFrictionCurve.asymptoteValue = sidewaysAsymptoteValue;
+			backRightWheelSidewaysFrictionCurve.stiffness = sidewaysStiffness;
 			
 			//relative
 			
@@ -136,6 +143,10 @@ public class WheelFriction1 : MonoBehaviour {
 			frontRightWheel.forwardFriction = frontRightWheelFrictionCurv;
 			backLeftWheel.forwardFriction = backLeftWheelFrictionCurv;
 			backRightWheel.forwardFriction = backRightWheelFrictionCurv;
+			frontLeftWheel.sidewaysFriction = frontLeftWheelSidewaysFrictionCurve;
+			frontRightWheel.sidewaysFriction = frontRightWheelSidewaysFrictionCurve;
+			backLeftWheel.sidewaysFriction = backLeftWheelSidewaysFrictionCurve;
+			backRightWheel.sidewaysFriction = backRightWheelSidewaysFrictionCurve;
 	}
 	
 	/// <summary>
@@ -144,7 +155,7 @@ public class WheelFriction1 : MonoBehaviour {
 	void UpdateFriction( Vector3 relativeVelocity ){
 		
 		
-		//rear friction
+		//sideways friction
 		
 		float sqrSideVelocity = relativeVelocity.x * relativeVelocity.x;
 		
@@ -153,18 +164,18 @@ public class WheelFriction1 : MonoBehaviour {
 		int rearFrictionExtremumValue = 100;
 		int rearFrictionAsymptoteValue = 70;
 		
-		frontLeftWheelFrictionCurve.extremumValue =  Mathf.Clamp( rearFrictionExtremumValue - sqrSideVelocity, 0, rearFrictionExtremumValue );
-		frontLeftWheelFrictionCurve.asymptoteValue =  Mathf.Clamp( rearFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 0, rearFrictionAsymptoteValue );
+		frontLeftWheelSidewaysFrictionCurve.extremumValue =  Mathf.Clamp( rearFrictionExtremumValue - sqrSideVelocity, 0, rearFrictionExtremumValue );
+		frontLeftWheelSidewaysFrictionCurve.asymptoteValue =  Mathf.Clamp( rearFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 0, rearFrictionAsymptoteValue );
 
-		frontRightWheelFrictionCurv.extremumValue =  Mathf.Clamp( rearFrictionExtremumValue - sqrSideVelocity, 0, rearFrictionExtremumValue );
-		frontRightWheelFrictionCurv.asymptoteValue =  Mathf.Clamp( rearFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 0, rearFrictionAsymptoteValue );
+		frontRightWheelSidewaysFrictionCurve.extremumValue =  Mathf.Clamp( rearFrictionExtremumValue - sqrSideVelocity, 0, rearFrictionExtremumValue );
+		frontRightWheelSidewaysFrictionCurve.asymptoteValue =  Mathf.Clamp( rearFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 0, rearFrictionAsymptoteValue );
 
 		// Rear wheels keep at least 10, while the front ones above may reach 0.
-		backLeftWheelFrictionCurv.extremumValue =  Mathf.Clamp( rearFrictionExtremumValue - sqrSideVelocity, 10, rearFrictionExtremumValue );
-		backLeftWheelFrictionCurv.asymptoteValue =  Mathf.Clamp( rearFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 10, rearFrictionAsymptoteValue );
+		backLeftWheelSidewaysFrictionCurve.extremumValue =  Mathf.Clamp( rearFrictionExtremumValue - sqrSideVelocity, 10, rearFrictionExtremumValue );
+		backLeftWheelSidewaysFrictionCurve.asymptoteValue =  Mathf.Clamp( rearFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 10, rearFrictionAsymptoteValue );
 
-		backRightWheelFrictionCurv.extremumValue =  Mathf.Clamp( rearFrictionExtremumValue - sqrSideVelocity, 10, rearFrictionExtremumValue );
-		backRightWheelFrictionCurv.asymptoteValue =  Mathf.Clamp( rearFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 10, rearFrictionAsymptoteValue );
+		backRightWheelSidewaysFrictionCurve.extremumValue =  Mathf.Clamp( rearFrictionExtremumValue - sqrSideVelocity, 10, rearFrictionExtremumValue );
+		backRightWheelSidewaysFrictionCurve.asymptoteValue =  Mathf.Clamp( rearFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 10, rearFrictionAsymptoteValue );
 		
 		
 		//forward friction
@@ -172,9 +183,8 @@ public class WheelFriction1 : MonoBehaviour {
 		float forwardFrictionExtremumValue = 100;
 		float forwardFrictionAsymptoteValue = 50;
 		
-		// These run last and replace the four values set above. At 5 units/s: extremum 100 - 25 =
-		// 75, asymptote 50 - 12.5 = 37.5. Extremum hits the floor of 10 at about 9.5 units/s,
-		// asymptote at about 8.9.
+		// At 5 units/s: extremum 100 - 25 = 75, asymptote 50 - 12.5 = 37.5. Extremum hits the
+		// floor of 10 at about 9.5 units/s, asymptote at about 8.9.
 		frontLeftWheelFrictionCurve.extremumValue =  Mathf.Clamp( forwardFrictionExtremumValue - sqrSideVelocity, 10, forwardFrictionExtremumValue );
 		frontLeftWheelFrictionCurve.asymptoteValue =  Mathf.Clamp( forwardFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 10, forwardFrictionAsymptoteValue );
 

@@ -119,6 +119,7 @@ namespace UnityEngine {
 		public Vector3 forward => rotation * new Vector3(0, 0, 1);
 
 		public Vector3 InverseTransformDirection(Vector3 direction) => rotation.Inverse() * direction;
+		public Vector3 InverseTransformPoint(Vector3 point) => rotation.Inverse() * (point - position);
 	}
 
 	public class Rigidbody : Component {
@@ -156,7 +157,7 @@ namespace UnityEngine {
 
 	public class WheelCollider : Collider {
 		public float steerAngle, motorTorque, radius, suspensionDistance;
-		public WheelFrictionCurve forwardFriction;
+		public WheelFrictionCurve forwardFriction, sidewaysFriction;
 		public JointSpring suspensionSpring;
 
 		public void GetWorldPose(out Vector3 pos, out Quaternion quat){

@@ -32,7 +32,7 @@ public class JobTests {
 		Transform tire = Get<PlayerCar_Script>("Player").tireMeshes[0];
 		Assert.Equal(Wheels[0].transform.position, tire.position);
 		Assert.Equal(MathF.Sin(-28 * Mathf.Deg2Rad), tire.forward.x, 4);
-		Assert.Equal(Engine.Find("COM").transform.position, Get<Rigidbody>("Player").centerOfMass);
+		Assert.Equal(-0.3f, Get<Rigidbody>("Player").centerOfMass.y, 4);
 	}
 
 	[Fact]
@@ -47,21 +47,22 @@ public class JobTests {
 
 	[Fact]
 	public void J3_FrictionFallsWithSidewaysSpeed(){
-		Assert.All(Wheels, w => Assert.Equal((6f, 30f, 2f, 100f, 50f), (w.forwardFriction.extremumSlip, w.forwardFriction.asymptoteSlip, w.forwardFriction.stiffness, w.forwardFriction.extremumValue, w.forwardFriction.asymptoteValue)));
+		Assert.All(Wheels, w => Assert.Equal((10f, 100f, 1f, 100f, 50f), (w.forwardFriction.extremumSlip, w.forwardFriction.asymptoteSlip, w.forwardFriction.stiffness, w.forwardFriction.extremumValue, w.forwardFriction.asymptoteValue)));
+		Assert.All(Wheels, w => Assert.Equal((6f, 30f, 2f, 100f, 70f), (w.sidewaysFriction.extremumSlip, w.sidewaysFriction.asymptoteSlip, w.sidewaysFriction.stiffness, w.sidewaysFriction.extremumValue, w.sidewaysFriction.asymptoteValue)));
 		Get<Rigidbody>("Player").velocity = new Vector3(5, 0, 0);
 		Do("wait 0");
-		Assert.All(Wheels, w => Assert.Equal((75f, 37.5f), (w.forwardFriction.extremumValue, w.forwardFriction.asymptoteValue)));
+		Assert.All(Wheels, w => Assert.Equal((75f, 37.5f, 75f, 57.5f), (w.forwardFriction.extremumValue, w.forwardFriction.asymptoteValue, w.sidewaysFriction.extremumValue, w.sidewaysFriction.asymptoteValue)));
 		Get<Rigidbody>("Player").velocity = new Vector3(10, 0, 0);
 		Do("wait 0");
-		Assert.All(Wheels, w => Assert.Equal((10f, 10f), (w.forwardFriction.extremumValue, w.forwardFriction.asymptoteValue)));
+		Assert.Equal(new[] { (10f, 10f, 0f, 20f), (10f, 10f, 0f, 20f), (10f, 10f, 10f, 20f), (10f, 10f, 10f, 20f) }, Wheels.Select(w => (w.forwardFriction.extremumValue, w.forwardFriction.asymptoteValue, w.sidewaysFriction.extremumValue, w.sidewaysFriction.asymptoteValue)));
 	}
 
 	[Fact]
 	public void J4_PlayerDiesThenTheGameIsOverAndRestarts(){
 		Do("hit Player EnemyBullets", "hit Player EnemyCars");
-		Assert.Equal("80", Get<Text>("HpText").text);
+		Assert.Equal(("80", 80), (Get<Text>("HpText").text, Get<PlayerHealthBar>("Player").Health));
 		Do("press Player AddHp -80", "wait 0.1", "hold Vertical 1", "hold Horizontal 1");
-		Assert.True(Count("Explosion(Clone)") > 0);
+		Assert.Equal(1, Count("Explosion(Clone)"));
 		Assert.All(Wheels, w => Assert.Equal((0f, 0f), (w.motorTorque, w.steerAngle)));
 		Assert.Equal(GameManager.GameManagerState.GameOver, Get<GameManager>("GameManager").state);
 		Do("wait 5");
