@@ -119,7 +119,7 @@ namespace UnityEngine {
 		public Vector3 forward => rotation * new Vector3(0, 0, 1);
 
 		public Vector3 InverseTransformDirection(Vector3 direction) => rotation.Inverse() * direction;
-		public Vector3 InverseTransformPoint(Vector3 point) => rotation.Inverse() * (point - position);
+		public Vector3 InverseTransformPoint(Vector3 point) => InverseTransformDirection(point - position);
 	}
 
 	public class Rigidbody : Component {
