@@ -22,10 +22,10 @@ public class WheelFriction1 : MonoBehaviour {
 	/// WheelFrictionCurve is a struct, so these fields hold copies read in Start. Changing them
 	/// reaches a collider only when a copy is assigned back to it.
 	/// </summary>
-	private WheelFrictionCurve frontLeftWheelFrictionCurve;
-	private WheelFrictionCurve frontRightWheelFrictionCurv;
-	private WheelFrictionCurve backLeftWheelFrictionCurv;
-	private WheelFrictionCurve backRightWheelFrictionCurv;
+	private WheelFrictionCurve frontLeftWheelForwardFrictionCurve;
+	private WheelFrictionCurve frontRightWheelForwardFrictionCurve;
+	private WheelFrictionCurve backLeftWheelForwardFrictionCurve;
+	private WheelFrictionCurve backRightWheelForwardFrictionCurve;
 	private WheelFrictionCurve frontLeftWheelSidewaysFrictionCurve;
 	private WheelFrictionCurve frontRightWheelSidewaysFrictionCurve;
 	private WheelFrictionCurve backLeftWheelSidewaysFrictionCurve;
@@ -58,10 +58,10 @@ public class WheelFriction1 : MonoBehaviour {
 	
 	void Start(){
 			// Each copy starts from its wheel's forward or sideways curve.
-			frontLeftWheelFrictionCurve = frontLeftWheel.forwardFriction;
-			frontRightWheelFrictionCurv = frontRightWheel.forwardFriction;
-			backLeftWheelFrictionCurv = backLeftWheel.forwardFriction;
-			backRightWheelFrictionCurv = backRightWheel.forwardFriction;
+			frontLeftWheelForwardFrictionCurve = frontLeftWheel.forwardFriction;
+			frontRightWheelForwardFrictionCurve = frontRightWheel.forwardFriction;
+			backLeftWheelForwardFrictionCurve = backLeftWheel.forwardFriction;
+			backRightWheelForwardFrictionCurve = backRightWheel.forwardFriction;
 			frontLeftWheelSidewaysFrictionCurve = frontLeftWheel.sidewaysFriction;
 			frontRightWheelSidewaysFrictionCurve = frontRightWheel.sidewaysFriction;
 			backLeftWheelSidewaysFrictionCurve = backLeftWheel.sidewaysFriction;
@@ -80,29 +80,29 @@ public class WheelFriction1 : MonoBehaviour {
 		
 			//forward friction
 			
-			frontLeftWheelFrictionCurve.extremumSlip = forwardExtremumSlip;
-			frontLeftWheelFrictionCurve.extremumValue = forwardExtremumValue;
-			frontLeftWheelFrictionCurve.asymptoteSlip = forwardAsymptoteSlip;
-			frontLeftWheelFrictionCurve.asymptoteValue = forwardAsymptoteValue;
-			frontLeftWheelFrictionCurve.stiffness = forwardStiffness;
+			frontLeftWheelForwardFrictionCurve.extremumSlip = forwardExtremumSlip;
+			frontLeftWheelForwardFrictionCurve.extremumValue = forwardExtremumValue;
+			frontLeftWheelForwardFrictionCurve.asymptoteSlip = forwardAsymptoteSlip;
+			frontLeftWheelForwardFrictionCurve.asymptoteValue = forwardAsymptoteValue;
+			frontLeftWheelForwardFrictionCurve.stiffness = forwardStiffness;
 			
-			frontRightWheelFrictionCurv.extremumSlip = forwardExtremumSlip;
-			frontRightWheelFrictionCurv.extremumValue = forwardExtremumValue;
-			frontRightWheelFrictionCurv.asymptoteSlip = forwardAsymptoteSlip;
-			frontRightWheelFrictionCurv.asymptoteValue = forwardAsymptoteValue;
-			frontRightWheelFrictionCurv.stiffness = forwardStiffness;
+			frontRightWheelForwardFrictionCurve.extremumSlip = forwardExtremumSlip;
+			frontRightWheelForwardFrictionCurve.extremumValue = forwardExtremumValue;
+			frontRightWheelForwardFrictionCurve.asymptoteSlip = forwardAsymptoteSlip;
+			frontRightWheelForwardFrictionCurve.asymptoteValue = forwardAsymptoteValue;
+			frontRightWheelForwardFrictionCurve.stiffness = forwardStiffness;
 			
-			backLeftWheelFrictionCurv.extremumSlip = forwardExtremumSlip;
-			backLeftWheelFrictionCurv.extremumValue = forwardExtremumValue;
-			backLeftWheelFrictionCurv.asymptoteSlip = forwardAsymptoteSlip;
-			backLeftWheelFrictionCurv.asymptoteValue = forwardAsymptoteValue;
-			backLeftWheelFrictionCurv.stiffness = forwardStiffness;
+			backLeftWheelForwardFrictionCurve.extremumSlip = forwardExtremumSlip;
+			backLeftWheelForwardFrictionCurve.extremumValue = forwardExtremumValue;
+			backLeftWheelForwardFrictionCurve.asymptoteSlip = forwardAsymptoteSlip;
+			backLeftWheelForwardFrictionCurve.asymptoteValue = forwardAsymptoteValue;
+			backLeftWheelForwardFrictionCurve.stiffness = forwardStiffness;
 			
-			backRightWheelFrictionCurv.extremumSlip = forwardExtremumSlip;
-			backRightWheelFrictionCurv.extremumValue = forwardExtremumValue;
-			backRightWheelFrictionCurv.asymptoteSlip = forwardAsymptoteSlip;
-			backRightWheelFrictionCurv.asymptoteValue = forwardAsymptoteValue;
-			backRightWheelFrictionCurv.stiffness = forwardStiffness;
+			backRightWheelForwardFrictionCurve.extremumSlip = forwardExtremumSlip;
+			backRightWheelForwardFrictionCurve.extremumValue = forwardExtremumValue;
+			backRightWheelForwardFrictionCurve.asymptoteSlip = forwardAsymptoteSlip;
+			backRightWheelForwardFrictionCurve.asymptoteValue = forwardAsymptoteValue;
+			backRightWheelForwardFrictionCurve.stiffness = forwardStiffness;
 			
 			
 			//Side friction
@@ -139,10 +139,10 @@ public class WheelFriction1 : MonoBehaviour {
 			// whatever the heading.
 			UpdateFriction( relativeVelocity );
 			
-			frontLeftWheel.forwardFriction = frontLeftWheelFrictionCurve;
-			frontRightWheel.forwardFriction = frontRightWheelFrictionCurv;
-			backLeftWheel.forwardFriction = backLeftWheelFrictionCurv;
-			backRightWheel.forwardFriction = backRightWheelFrictionCurv;
+			frontLeftWheel.forwardFriction = frontLeftWheelForwardFrictionCurve;
+			frontRightWheel.forwardFriction = frontRightWheelForwardFrictionCurve;
+			backLeftWheel.forwardFriction = backLeftWheelForwardFrictionCurve;
+			backRightWheel.forwardFriction = backRightWheelForwardFrictionCurve;
 			frontLeftWheel.sidewaysFriction = frontLeftWheelSidewaysFrictionCurve;
 			frontRightWheel.sidewaysFriction = frontRightWheelSidewaysFrictionCurve;
 			backLeftWheel.sidewaysFriction = backLeftWheelSidewaysFrictionCurve;
@@ -185,16 +185,16 @@ public class WheelFriction1 : MonoBehaviour {
 		
 		// At 5 units/s: extremum 100 - 25 = 75, asymptote 50 - 12.5 = 37.5. Extremum hits the
 		// floor of 10 at about 9.5 units/s, asymptote at about 8.9.
-		frontLeftWheelFrictionCurve.extremumValue =  Mathf.Clamp( forwardFrictionExtremumValue - sqrSideVelocity, 10, forwardFrictionExtremumValue );
-		frontLeftWheelFrictionCurve.asymptoteValue =  Mathf.Clamp( forwardFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 10, forwardFrictionAsymptoteValue );
+		frontLeftWheelForwardFrictionCurve.extremumValue =  Mathf.Clamp( forwardFrictionExtremumValue - sqrSideVelocity, 10, forwardFrictionExtremumValue );
+		frontLeftWheelForwardFrictionCurve.asymptoteValue =  Mathf.Clamp( forwardFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 10, forwardFrictionAsymptoteValue );
 
-		frontRightWheelFrictionCurv.extremumValue =  Mathf.Clamp( forwardFrictionExtremumValue - sqrSideVelocity, 10, forwardFrictionExtremumValue );
-		frontRightWheelFrictionCurv.asymptoteValue =  Mathf.Clamp( forwardFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 10, forwardFrictionAsymptoteValue );
+		frontRightWheelForwardFrictionCurve.extremumValue =  Mathf.Clamp( forwardFrictionExtremumValue - sqrSideVelocity, 10, forwardFrictionExtremumValue );
+		frontRightWheelForwardFrictionCurve.asymptoteValue =  Mathf.Clamp( forwardFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 10, forwardFrictionAsymptoteValue );
 
-		backLeftWheelFrictionCurv.extremumValue =  Mathf.Clamp( forwardFrictionExtremumValue - sqrSideVelocity, 10, forwardFrictionExtremumValue );
-		backLeftWheelFrictionCurv.asymptoteValue =  Mathf.Clamp( forwardFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 10, forwardFrictionAsymptoteValue );
+		backLeftWheelForwardFrictionCurve.extremumValue =  Mathf.Clamp( forwardFrictionExtremumValue - sqrSideVelocity, 10, forwardFrictionExtremumValue );
+		backLeftWheelForwardFrictionCurve.asymptoteValue =  Mathf.Clamp( forwardFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 10, forwardFrictionAsymptoteValue );
 
-		backRightWheelFrictionCurv.extremumValue =  Mathf.Clamp( forwardFrictionExtremumValue - sqrSideVelocity, 10, forwardFrictionExtremumValue );
-		backRightWheelFrictionCurv.asymptoteValue =  Mathf.Clamp( forwardFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 10, forwardFrictionAsymptoteValue );
+		backRightWheelForwardFrictionCurve.extremumValue =  Mathf.Clamp( forwardFrictionExtremumValue - sqrSideVelocity, 10, forwardFrictionExtremumValue );
+		backRightWheelForwardFrictionCurve.asymptoteValue =  Mathf.Clamp( forwardFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 10, forwardFrictionAsymptoteValue );
 	}
 }
