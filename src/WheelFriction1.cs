@@ -161,21 +161,21 @@ public class WheelFriction1 : MonoBehaviour {
 		
 		// At 5 units/s sideways the square is 25, giving extremum 100 - 25 = 75 and asymptote 70 -
 		// 12.5 = 57.5. From 10 units/s the front floor is 0 and the rear floor is 10.
-		int rearFrictionExtremumValue = 100;
-		int rearFrictionAsymptoteValue = 70;
+		int sidewaysFrictionExtremumValue = 100;
+		int sidewaysFrictionAsymptoteValue = 70;
 		
-		frontLeftWheelSidewaysFrictionCurve.extremumValue =  Mathf.Clamp( rearFrictionExtremumValue - sqrSideVelocity, 0, rearFrictionExtremumValue );
-		frontLeftWheelSidewaysFrictionCurve.asymptoteValue =  Mathf.Clamp( rearFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 0, rearFrictionAsymptoteValue );
+		frontLeftWheelSidewaysFrictionCurve.extremumValue =  Mathf.Clamp( sidewaysFrictionExtremumValue - sqrSideVelocity, 0, sidewaysFrictionExtremumValue );
+		frontLeftWheelSidewaysFrictionCurve.asymptoteValue =  Mathf.Clamp( sidewaysFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 0, sidewaysFrictionAsymptoteValue );
 
-		frontRightWheelSidewaysFrictionCurve.extremumValue =  Mathf.Clamp( rearFrictionExtremumValue - sqrSideVelocity, 0, rearFrictionExtremumValue );
-		frontRightWheelSidewaysFrictionCurve.asymptoteValue =  Mathf.Clamp( rearFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 0, rearFrictionAsymptoteValue );
+		frontRightWheelSidewaysFrictionCurve.extremumValue =  Mathf.Clamp( sidewaysFrictionExtremumValue - sqrSideVelocity, 0, sidewaysFrictionExtremumValue );
+		frontRightWheelSidewaysFrictionCurve.asymptoteValue =  Mathf.Clamp( sidewaysFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 0, sidewaysFrictionAsymptoteValue );
 
 		// Rear wheels keep at least 10, while the front ones above may reach 0.
-		backLeftWheelSidewaysFrictionCurve.extremumValue =  Mathf.Clamp( rearFrictionExtremumValue - sqrSideVelocity, 10, rearFrictionExtremumValue );
-		backLeftWheelSidewaysFrictionCurve.asymptoteValue =  Mathf.Clamp( rearFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 10, rearFrictionAsymptoteValue );
+		backLeftWheelSidewaysFrictionCurve.extremumValue =  Mathf.Clamp( sidewaysFrictionExtremumValue - sqrSideVelocity, 10, sidewaysFrictionExtremumValue );
+		backLeftWheelSidewaysFrictionCurve.asymptoteValue =  Mathf.Clamp( sidewaysFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 10, sidewaysFrictionAsymptoteValue );
 
-		backRightWheelSidewaysFrictionCurve.extremumValue =  Mathf.Clamp( rearFrictionExtremumValue - sqrSideVelocity, 10, rearFrictionExtremumValue );
-		backRightWheelSidewaysFrictionCurve.asymptoteValue =  Mathf.Clamp( rearFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 10, rearFrictionAsymptoteValue );
+		backRightWheelSidewaysFrictionCurve.extremumValue =  Mathf.Clamp( sidewaysFrictionExtremumValue - sqrSideVelocity, 10, sidewaysFrictionExtremumValue );
+		backRightWheelSidewaysFrictionCurve.asymptoteValue =  Mathf.Clamp( sidewaysFrictionAsymptoteValue - ( sqrSideVelocity / 2.0f) , 10, sidewaysFrictionAsymptoteValue );
 		
 		
 		//forward friction
