@@ -87,7 +87,7 @@ public class PlayerHealthBar : MonoBehaviour {
 		GameObject explosionClone;
 		explosionClone = (GameObject)Instantiate(explosionPrefab, transform.position, transform.rotation);
 		//Destroy effec After 5 second
-		Destroy(explosionClone.gameObject,5.0f);
+		Destroy(explosionClone,5.0f);
 		//deactivate player controllers
 		player.enabled = false;
 	}
@@ -109,7 +109,7 @@ public class PlayerHealthBar : MonoBehaviour {
 			panelGameOver.SetActive(true);
 		}
 				
-		gameManager.GetComponent<GameManager>().SetGameManagerState(GameManager.GameManagerState.GameOver);
+		gameManager.SetGameManagerState(GameManager.GameManagerState.GameOver);
 		
 		if(Input.GetMouseButton(0)){
 		}

@@ -37,7 +37,7 @@ public class WeaponManager : MonoBehaviour
     {
         ammoMissile--;
         Rigidbody missileObj = Instantiate(missileBullet, missileZone.transform.position, missileZone.transform.rotation) as Rigidbody;
-        missileObj.GetComponent<Rigidbody>().velocity = BallisticVelocity(target, shootAngle);
+        missileObj.velocity = BallisticVelocity(target, shootAngle);
     }
 
     /// <summary>
