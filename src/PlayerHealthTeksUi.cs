@@ -42,7 +42,7 @@ public class PlayerHealthTeksUi : MonoBehaviour {
 			isDead = true;
 		}
 
-		//player Hope can't more than max Hope
+		//player Hp can't be more than max Hp
 		if(playerHp > maxHp)
 		{
 			playerHp = maxHp;
